@@ -1,11 +1,9 @@
 using System;
 using DPSF;
-using DPSF.ParticleSystems;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using SeeSharp.Xna.Cameras;
 using System.Collections.Generic;
 using System.Linq;
 

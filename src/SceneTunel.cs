@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using DPSF;
 using Microsoft.Xna.Framework.Content;
-using DPSF.ParticleSystems;
 
 namespace telronix
 {
