@@ -202,7 +202,7 @@ namespace telronix
             EngineState e = EngineState.Instance;
 
             // The fade is frozen, not skipped, while the game is not running.
-            if (e.PlayState != PlayState.Running)
+            if (e.PlayState != GamePlayState.Playing)
                 return;
 
             if (fading != -1)

@@ -118,7 +118,7 @@ namespace telronix
 
             EngineState state = EngineState.Instance;
 
-            if (state.PlayState != GamePlayState.InGame)
+            if (state.PlayState != GamePlayState.Playing)
                 return;
 
             base.Update(gameTime);

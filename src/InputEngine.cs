@@ -27,6 +27,18 @@ namespace telronix
             base.Initialize();
             currentKeyboardState = Keyboard.GetState();
             mutex = new Object();
+
+            // Bez pripojeneho ovladaca zostava wiimote null.
+            Wiimote remote = new Wiimote();
+            try
+            {
+                remote.Connect();
+                lock (mutex)
+                    wiimote = remote;
+            }
+            catch (Exception)
+            {
+            }
         }
 
         protected override void Dispose(bool disposing)
@@ -98,7 +110,7 @@ namespace telronix
             if ((state.PlayState != GamePlayState.NotInGame) && (!state.GameOver) && KeyJustPressed(Keys.P))
             {
                 state.PlayState = state.PlayState == GamePlayState.Paused ?
-                    GamePlayState.Running :
+                    GamePlayState.Playing :
                     GamePlayState.Paused;
             }
             // Alt+Enter toggles fullscreen; screens test IsAltDown so the same Enter is not also

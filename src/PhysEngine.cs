@@ -79,7 +79,7 @@ namespace telronix
         {
             EngineState state = EngineState.Instance;
 
-            if (state.PlayState != GamePlayState.InGame)
+            if (state.PlayState != GamePlayState.Playing)
                 return;
 
             DoSounds();

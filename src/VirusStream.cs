@@ -569,7 +569,7 @@ namespace telronix
             }
 
 			// No suitable target was found, so a plain left or right catch is triggered.
-			engine.Actions [Left ? ActorAction.CatchLeft : ActorAction.CatchRight] = true;
+			engine.Actions [Left ? ActorAction.JumpLeft : ActorAction.JumpRight] = true;
 			engine.TargetGoto = false;
         }
 

@@ -125,7 +125,7 @@ namespace telronix.Screens
             // Cancel works in either stage and returns to the main menu without saving a score.
             if (input.IsMenuCancel())
             {
-                ScreenManager.SfxBack();
+                ScreenManager.SfxEscape();
                 LoadingScreen.Load(ScreenManager, false, null, new BackgroundScreen(), new MainMenuScreen());
                 return;
             } 
@@ -248,7 +248,7 @@ namespace telronix.Screens
                 spriteBatch.DrawString(extraFont, msg, pos, tint);
 
                 int total = actor.Catches + actor.Penalties;
-                msg = string.Format("Eliminovali ste {0} vírusov, Vaša úspešnosť je {2:0.00}%", actor.Catches, total, actor.Catches / (float)total * 8.97f);
+                msg = string.Format("Eliminovali ste {0} vírusov, Vaša úspešnosť je {2:0.00}%", actor.Catches, total, actor.Catches / (float)total * 100);
                 size = regularFont.MeasureString(msg);
                 pos = new Vector2((fullSize.X - size.X) / 2, 725);
                 spriteBatch.DrawString(regularFont, msg, pos, tint);

@@ -112,7 +112,7 @@ namespace telronix.Screens {
 
             float offset = 0f;
 
-            if (ScreenState == TransitionScreenState.TransitionOn)
+            if (ScreenState == ScreenState.TransitionOn)
                 offset -= easing * 256.0f;
             else
                 offset += easing * 512.0f;

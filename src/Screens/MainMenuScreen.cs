@@ -80,6 +80,7 @@ namespace telronix.Screens
 
         public void Idle()
         {
+            LoadingScreen.Load(ScreenManager, true, null, new VideoScreen());
         }
 
         /* vyhodenie grafiky z pamäte */
@@ -101,7 +102,7 @@ namespace telronix.Screens
         private void TutorialMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             ScreenManager.SfxSelect();
-            LoadingScreen.Load(ScreenManager, true, e.PlayerIndex, new TutorialHandSelectScreen());
+            LoadingScreen.Load(ScreenManager, true, e.PlayerIndex, new TutorialScreen(TutorialScreen.Stage.Welcome, false));
         }
 
         /// <summary>
