@@ -67,12 +67,12 @@ namespace telronix
 		/// <summary>
 		/// The file path fragment used to build the full path to the xml file.
 		/// </summary>
-		private const string FilePathFragment = "\\esetgame";
+		private static readonly string FilePathFragment = Path.DirectorySeparatorChar + "esetgame";
 
 		/// <summary>
 		/// The filename fragment used to build the full filename for the xml file.
 		/// </summary>
-		private const string FileNameFragment = "\\highscores.xml";
+		private static readonly string FileNameFragment = Path.DirectorySeparatorChar + "highscores.xml";
 
 		/// <summary>
 		/// The hiscores instance
