@@ -15,7 +15,7 @@ namespace telronix
     /// <summary>
     /// Predstavuje stav hernej aplikacie
     /// </summary>
-    class EngineState
+    partial class EngineState
     {
         /// <summary>
         /// This is a lazily created single instance with no locking. The first access happens in
@@ -31,31 +31,11 @@ namespace telronix
         public double ElapsedSeconds { get; set; }
 
         // nove
-        public GamePlayState PlayState { get; set; }
+        public GamePlayState PlayState { get; set; } = GamePlayState.NotInGame;
         public bool GameOver { get; set; }
         
         // pre splash screen hladanie jamky zlate a dalsie
-        public bool? RightHanded { get; set; }
-
-        /// <summary>
-        /// The constructor is private, so the only instance comes from Instance.
-        /// </summary>
-        private EngineState()
-        {
-            
-        }
-
-        public static EngineState Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new EngineState();
-                }
-                return instance;
-            }
-        }
+        public bool? RightHanded { get; set; } = true;
 
         /// <summary>
         /// This and the engine references below are filled in by the MainGame constructor and stay

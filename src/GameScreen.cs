@@ -4,22 +4,6 @@ using Microsoft.Xna.Framework;
 namespace telronix
 {
     /// <summary>
-    /// Enum describes the screen transition state.
-    /// </summary>
-    public enum ScreenState
-    {
-        /// <summary>
-        /// A screen normally moves TransitionOn, Active, then TransitionOff and Hidden when
-        /// covered. It is removed when it ends its exit.
-        /// </summary>
-        TransitionOn,
-        Active,
-        TransitionOff,
-        Hidden,
-    }
-
-
-    /// <summary>
     /// A screen is a single layer that has update and draw logic, and which
     /// can be combined with other layers to build up a complex menu system.
     /// For instance the main menu, the options menu, the "are you sure you

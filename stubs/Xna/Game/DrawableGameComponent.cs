@@ -1,0 +1,59 @@
+// Stand-in for XNA 3.1's DrawableGameComponent: Initialize loads its content once, Dispose unloads it.
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Microsoft.Xna.Framework
+{
+    public class DrawableGameComponent : GameComponent, IDrawable
+    {
+        bool initialized;
+        bool contentLoaded;
+
+        public DrawableGameComponent(Game game)
+            : base(game)
+        {
+            Visible = true;
+        }
+
+        public bool Visible { get; set; }
+
+        public int DrawOrder { get; set; }
+
+        public GraphicsDevice GraphicsDevice
+        {
+            get { return Game.GraphicsDevice; }
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+            if (!initialized && GraphicsDevice != null)
+            {
+                contentLoaded = true;
+                LoadContent();
+            }
+            initialized = true;
+        }
+
+        public virtual void Draw(GameTime gameTime)
+        {
+        }
+
+        protected virtual void LoadContent()
+        {
+        }
+
+        protected virtual void UnloadContent()
+        {
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && contentLoaded)
+            {
+                contentLoaded = false;
+                UnloadContent();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -1,0 +1,243 @@
+// Stand-in for XNA 3.1's Game: the life cycle (Initialize, LoadContent, fixed-step Update and Draw
+// through the components) with no window. Tick runs one step at once; Run ticks in real time until
+// Exit and prints each new screen's drawn strings as one line on standard output.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace Microsoft.Xna.Framework
+{
+    public class Game : IDisposable
+    {
+        readonly List<IGameComponent> notYetInitialized = new List<IGameComponent>();
+        readonly Stopwatch realClock = new Stopwatch();
+        readonly GameTime gameTime = new GameTime();
+        bool initialized;
+        bool exitRequested;
+        bool inRun;
+        bool contentLoaded;
+        TimeSpan lastTickRealTime;
+        DateTime nextTickDue;
+        IList<string> lastPrinted;
+
+        public Game()
+        {
+            Services = new GameServiceContainer();
+            Components = new GameComponentCollection(this);
+            Content = new ContentManager(Services);
+            TargetElapsedTime = TimeSpan.FromTicks(166667);
+        }
+
+        public event EventHandler Exiting;
+
+        public GameComponentCollection Components { get; private set; }
+
+        public ContentManager Content { get; set; }
+
+        public GameServiceContainer Services { get; private set; }
+
+        public TimeSpan TargetElapsedTime { get; set; }
+
+        /// <summary>
+        /// There is no window to lose focus, so the game is always active.
+        /// </summary>
+        public bool IsActive
+        {
+            get { return true; }
+        }
+
+        public GraphicsDevice GraphicsDevice
+        {
+            get
+            {
+                IGraphicsDeviceService service = (IGraphicsDeviceService)Services.GetService(typeof(IGraphicsDeviceService));
+                return service == null ? null : service.GraphicsDevice;
+            }
+        }
+
+        /// <summary>
+        /// Runs one fixed step, Update then Draw, without waiting; the first call initializes the game.
+        /// </summary>
+        public void Tick()
+        {
+            Keyboard.NextFrame();
+            if (!initialized)
+            {
+                realClock.Start();
+                Initialize();
+                contentLoaded = true;
+                initialized = true;
+                // Components added after base.Initialize's pass (e.g. in LoadContent).
+                while (notYetInitialized.Count > 0)
+                    InitializeNext();
+            }
+
+            TimeSpan now = realClock.Elapsed;
+            gameTime.ElapsedRealTime = now - lastTickRealTime;
+            gameTime.TotalRealTime = now;
+            lastTickRealTime = now;
+            gameTime.ElapsedGameTime = TargetElapsedTime;
+            gameTime.TotalGameTime += TargetElapsedTime;
+            if (GraphicsDevice != null)
+                GraphicsDevice.TotalGameTime = gameTime.TotalGameTime;
+
+            Update(gameTime);
+
+            GraphicsDevice device = GraphicsDevice;
+            if (device != null)
+                device.BeginFrame();
+            Draw(gameTime);
+            if (device != null)
+            {
+                device.EndFrame();
+                if (inRun)
+                    PrintDrawnStrings(device.DrawnStrings);
+            }
+        }
+
+        /// <summary>
+        /// Ticks in real time, one step every TargetElapsedTime, until Exit is called. Each frame
+        /// whose drawn strings differ from the last printed ones is printed as one line.
+        /// </summary>
+        public void Run()
+        {
+            inRun = true;
+            Keyboard.StartTerminal();
+            nextTickDue = DateTime.UtcNow;
+            try
+            {
+                while (!exitRequested)
+                {
+                    Tick();
+                    nextTickDue += TargetElapsedTime;
+                    TimeSpan wait = nextTickDue - DateTime.UtcNow;
+                    if (wait > TimeSpan.Zero)
+                        Thread.Sleep(wait);
+                    else if (wait < TimeSpan.FromSeconds(-0.5))
+                        nextTickDue = DateTime.UtcNow;
+                }
+            }
+            finally
+            {
+                inRun = false;
+            }
+        }
+
+        public void Exit()
+        {
+            if (exitRequested)
+                return;
+            exitRequested = true;
+            if (Exiting != null)
+                Exiting(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Tells Run not to catch up on the time a long frame took.
+        /// </summary>
+        public void ResetElapsedTime()
+        {
+            nextTickDue = DateTime.UtcNow;
+            lastTickRealTime = realClock.Elapsed;
+        }
+
+        protected virtual void Initialize()
+        {
+            while (notYetInitialized.Count > 0)
+                InitializeNext();
+            if (GraphicsDevice != null)
+                LoadContent();
+        }
+
+        protected virtual void LoadContent()
+        {
+        }
+
+        protected virtual void UnloadContent()
+        {
+        }
+
+        /// <summary>
+        /// Updates the enabled components by UpdateOrder, ties in the order they were added.
+        /// </summary>
+        protected virtual void Update(GameTime gameTime)
+        {
+            foreach (IUpdateable component in Components.OfType<IUpdateable>().OrderBy(c => c.UpdateOrder).ToList())
+            {
+                if (component.Enabled)
+                    component.Update(gameTime);
+            }
+        }
+
+        /// <summary>
+        /// Draws the visible components by DrawOrder, ties in the order they were added.
+        /// </summary>
+        protected virtual void Draw(GameTime gameTime)
+        {
+            foreach (IDrawable component in Components.OfType<IDrawable>().OrderBy(c => c.DrawOrder).ToList())
+            {
+                if (component.Visible)
+                    component.Draw(gameTime);
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!disposing)
+                return;
+            foreach (IGameComponent component in Components.ToList())
+            {
+                IDisposable disposable = component as IDisposable;
+                if (disposable != null)
+                    disposable.Dispose();
+            }
+            if (contentLoaded)
+            {
+                contentLoaded = false;
+                UnloadContent();
+            }
+            Content.Unload();
+            IDisposable graphics = Services.GetService(typeof(IGraphicsDeviceService)) as IDisposable;
+            if (graphics != null)
+                graphics.Dispose();
+        }
+
+        /// <summary>
+        /// Components added before the game is initialized wait for Initialize; later ones are
+        /// initialized at once.
+        /// </summary>
+        internal void ComponentAdded(IGameComponent component)
+        {
+            if (initialized)
+                component.Initialize();
+            else
+                notYetInitialized.Add(component);
+        }
+
+        void InitializeNext()
+        {
+            IGameComponent component = notYetInitialized[0];
+            notYetInitialized.RemoveAt(0);
+            component.Initialize();
+        }
+
+        void PrintDrawnStrings(IList<string> strings)
+        {
+            if (lastPrinted != null && lastPrinted.SequenceEqual(strings))
+                return;
+            lastPrinted = strings;
+            Console.WriteLine(string.Join(" | ", strings).Replace("\r", "").Replace('\n', ' '));
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for XNA 3.1's Viewport: the size of the rectangle drawn into.
+namespace Microsoft.Xna.Framework.Graphics
+{
+    public struct Viewport
+    {
+        public int Width { get; set; }
+
+        public int Height { get; set; }
+    }
+}
