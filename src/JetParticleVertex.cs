@@ -24,10 +24,5 @@ namespace telronix
             new VertexElement(0, sizeof(float) * 5, VertexElementFormat.Color,
                 VertexElementMethod.Default, VertexElementUsage.Color, 0),
         };
-
-        /// <summary>
-        /// Three floats, two floats and a packed four-byte colour.
-        /// </summary>
-        public const int SizeInBytes = sizeof(float) * 5 + 4;
     }
 }

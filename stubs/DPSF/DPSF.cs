@@ -55,17 +55,17 @@ namespace DPSF
             // driven by its owner's Update and Draw calls only.
         }
 
-        public ParticleEmitter Emitter { get; set; } = new ParticleEmitter();
+        public ParticleEmitter Emitter { get; } = new ParticleEmitter();
         public CParticleEvents ParticleEvents { get; } = new CParticleEvents();
         public CParticleSystemEvents ParticleSystemEvents { get; } = new CParticleSystemEvents();
         public InitializeParticleDelegate ParticleInitializationFunction { get; set; }
 
         public GraphicsDevice GraphicsDevice { get; private set; }
-        public Effect Effect { get; set; }
-        public Texture2D Texture { get; set; }
-        public Matrix World { get; set; } = Matrix.Identity;
-        public Matrix View { get; set; } = Matrix.Identity;
-        public Matrix Projection { get; set; } = Matrix.Identity;
+        public Effect Effect { get; private set; }
+        public Texture2D Texture { get; private set; }
+        public Matrix World { get; private set; } = Matrix.Identity;
+        public Matrix View { get; private set; } = Matrix.Identity;
+        public Matrix Projection { get; private set; } = Matrix.Identity;
 
         public Random RandomNumber
         {

@@ -26,10 +26,6 @@ namespace Microsoft.Xna.Framework.Audio
         public bool IsStopping { get { return false; } }
         public bool IsStopped { get { return state == State.Stopped; } }
 
-        // The listener and emitter of the last Apply3D.
-        internal AudioListener Listener { get; private set; }
-        internal AudioEmitter Emitter { get; private set; }
-
         public void Play()
         {
             if (state != State.Prepared)
@@ -67,10 +63,9 @@ namespace Microsoft.Xna.Framework.Audio
             return value;
         }
 
+        // Nothing is heard, so there is nothing to place.
         public void Apply3D(AudioListener listener, AudioEmitter emitter)
         {
-            Listener = listener;
-            Emitter = emitter;
         }
     }
 }

@@ -29,17 +29,12 @@ namespace Microsoft.Xna.Framework.Content
         }
     }
 
-    public class ContentManager : IDisposable
+    public class ContentManager
     {
         internal const string PlaceholderExtension = ".txt";
 
         readonly Dictionary<string, object> loadedAssets = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         string rootDirectory = string.Empty;
-
-        public ContentManager(IServiceProvider serviceProvider)
-            : this(serviceProvider, string.Empty)
-        {
-        }
 
         public ContentManager(IServiceProvider serviceProvider, string rootDirectory)
         {
@@ -94,11 +89,6 @@ namespace Microsoft.Xna.Framework.Content
                     disposable.Dispose();
             }
             loadedAssets.Clear();
-        }
-
-        public void Dispose()
-        {
-            Unload();
         }
 
         object ReadAsset(string assetName, string key)

@@ -5,7 +5,6 @@ namespace Microsoft.Xna.Framework
 {
     public static class MathHelper
     {
-        public const float E = (float)Math.E;
         public const float Pi = (float)Math.PI;
         public const float PiOver2 = (float)(Math.PI / 2);
         public const float PiOver4 = (float)(Math.PI / 4);
@@ -22,50 +21,14 @@ namespace Microsoft.Xna.Framework
             return value1 + (value2 - value1) * amount;
         }
 
-        public static float SmoothStep(float value1, float value2, float amount)
-        {
-            float t = Clamp(amount, 0f, 1f);
-            return Lerp(value1, value2, t * t * (3f - 2f * t));
-        }
-
         public static float Min(float value1, float value2)
         {
             return Math.Min(value1, value2);
         }
 
-        public static float Max(float value1, float value2)
-        {
-            return Math.Max(value1, value2);
-        }
-
-        public static float Distance(float value1, float value2)
-        {
-            return Math.Abs(value1 - value2);
-        }
-
         public static float ToRadians(float degrees)
         {
             return degrees * (Pi / 180f);
-        }
-
-        public static float ToDegrees(float radians)
-        {
-            return radians * (180f / Pi);
-        }
-
-        // Reduces an angle to the range -Pi..Pi.
-        public static float WrapAngle(float angle)
-        {
-            angle = (float)Math.IEEERemainder(angle, Math.PI * 2);
-            if (angle <= -Pi)
-            {
-                angle += TwoPi;
-            }
-            else if (angle > Pi)
-            {
-                angle -= TwoPi;
-            }
-            return angle;
         }
     }
 }

@@ -14,47 +14,9 @@ namespace Microsoft.Xna.Framework
             D = d;
         }
 
-        public Plane(float a, float b, float c, float d)
-            : this(new Vector3(a, b, c), d)
-        {
-        }
-
-        public Plane(Vector4 value)
-            : this(new Vector3(value.X, value.Y, value.Z), value.W)
-        {
-        }
-
-        // The plane through three points, facing the side from which they run counter-clockwise.
-        public Plane(Vector3 point1, Vector3 point2, Vector3 point3)
-        {
-            Normal = Vector3.Normalize(Vector3.Cross(point2 - point1, point3 - point1));
-            D = -Vector3.Dot(Normal, point1);
-        }
-
         public float DotCoordinate(Vector3 value)
         {
             return Vector3.Dot(Normal, value) + D;
-        }
-
-        public float DotNormal(Vector3 value)
-        {
-            return Vector3.Dot(Normal, value);
-        }
-
-        public float? Intersects(Ray ray)
-        {
-            return ray.Intersects(this);
-        }
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
-        public static Plane Normalize(Plane value)
-        {
-            float length = value.Normal.Length();
-            return new Plane(value.Normal / length, value.D / length);
         }
 
         public static bool operator ==(Plane a, Plane b)
@@ -80,11 +42,6 @@ namespace Microsoft.Xna.Framework
         public override int GetHashCode()
         {
             return Normal.GetHashCode() + D.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return "{Normal:" + Normal + " D:" + D + "}";
         }
     }
 }

@@ -14,11 +14,6 @@ namespace Microsoft.Xna.Framework
             Y = y;
         }
 
-        public static Point Zero
-        {
-            get { return new Point(); }
-        }
-
         public static bool operator ==(Point a, Point b)
         {
             return a.X == b.X && a.Y == b.Y;
@@ -42,11 +37,6 @@ namespace Microsoft.Xna.Framework
         public override int GetHashCode()
         {
             return X ^ (Y << 16);
-        }
-
-        public override string ToString()
-        {
-            return "{X:" + X + " Y:" + Y + "}";
         }
     }
 }

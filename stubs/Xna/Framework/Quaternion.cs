@@ -20,11 +20,6 @@ namespace Microsoft.Xna.Framework
             W = w;
         }
 
-        public Quaternion(Vector3 vectorPart, float scalarPart)
-            : this(vectorPart.X, vectorPart.Y, vectorPart.Z, scalarPart)
-        {
-        }
-
         internal N.Quaternion ToNumerics()
         {
             return new N.Quaternion(X, Y, Z, W);
@@ -40,28 +35,6 @@ namespace Microsoft.Xna.Framework
             get { return new Quaternion(0f, 0f, 0f, 1f); }
         }
 
-        public float Length()
-        {
-            return ToNumerics().Length();
-        }
-
-        public float LengthSquared()
-        {
-            return ToNumerics().LengthSquared();
-        }
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
-        public void Conjugate()
-        {
-            X = -X;
-            Y = -Y;
-            Z = -Z;
-        }
-
         public static Quaternion Normalize(Quaternion quaternion)
         {
             return From(N.Quaternion.Normalize(quaternion.ToNumerics()));
@@ -70,16 +43,6 @@ namespace Microsoft.Xna.Framework
         public static Quaternion Conjugate(Quaternion value)
         {
             return From(N.Quaternion.Conjugate(value.ToNumerics()));
-        }
-
-        public static Quaternion Inverse(Quaternion quaternion)
-        {
-            return From(N.Quaternion.Inverse(quaternion.ToNumerics()));
-        }
-
-        public static float Dot(Quaternion quaternion1, Quaternion quaternion2)
-        {
-            return N.Quaternion.Dot(quaternion1.ToNumerics(), quaternion2.ToNumerics());
         }
 
         public static Quaternion CreateFromAxisAngle(Vector3 axis, float angle)
@@ -98,50 +61,9 @@ namespace Microsoft.Xna.Framework
             return From(N.Quaternion.CreateFromRotationMatrix(matrix.ToNumerics()));
         }
 
-        // The rotation value1 followed by the rotation value2.
-        public static Quaternion Concatenate(Quaternion value1, Quaternion value2)
-        {
-            return From(N.Quaternion.Concatenate(value1.ToNumerics(), value2.ToNumerics()));
-        }
-
-        public static Quaternion Multiply(Quaternion quaternion1, Quaternion quaternion2)
-        {
-            return quaternion1 * quaternion2;
-        }
-
-        public static Quaternion Slerp(Quaternion quaternion1, Quaternion quaternion2, float amount)
-        {
-            return From(N.Quaternion.Slerp(quaternion1.ToNumerics(), quaternion2.ToNumerics(), amount));
-        }
-
-        public static Quaternion Lerp(Quaternion quaternion1, Quaternion quaternion2, float amount)
-        {
-            return From(N.Quaternion.Lerp(quaternion1.ToNumerics(), quaternion2.ToNumerics(), amount));
-        }
-
         public static Quaternion operator *(Quaternion quaternion1, Quaternion quaternion2)
         {
             return From(quaternion1.ToNumerics() * quaternion2.ToNumerics());
-        }
-
-        public static Quaternion operator *(Quaternion quaternion1, float scaleFactor)
-        {
-            return From(quaternion1.ToNumerics() * scaleFactor);
-        }
-
-        public static Quaternion operator +(Quaternion quaternion1, Quaternion quaternion2)
-        {
-            return From(quaternion1.ToNumerics() + quaternion2.ToNumerics());
-        }
-
-        public static Quaternion operator -(Quaternion quaternion1, Quaternion quaternion2)
-        {
-            return From(quaternion1.ToNumerics() - quaternion2.ToNumerics());
-        }
-
-        public static Quaternion operator -(Quaternion quaternion)
-        {
-            return From(-quaternion.ToNumerics());
         }
 
         public static bool operator ==(Quaternion quaternion1, Quaternion quaternion2)
@@ -168,11 +90,6 @@ namespace Microsoft.Xna.Framework
         public override int GetHashCode()
         {
             return X.GetHashCode() + Y.GetHashCode() + Z.GetHashCode() + W.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return "{X:" + X + " Y:" + Y + " Z:" + Z + " W:" + W + "}";
         }
     }
 }

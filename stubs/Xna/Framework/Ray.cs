@@ -9,12 +9,6 @@ namespace Microsoft.Xna.Framework
         public Vector3 Position;
         public Vector3 Direction;
 
-        public Ray(Vector3 position, Vector3 direction)
-        {
-            Position = position;
-            Direction = direction;
-        }
-
         // 0 when the ray starts inside the sphere; null when the sphere lies behind or beside it.
         // As in XNA, Direction is taken to be of unit length.
         public float? Intersects(BoundingSphere sphere)
@@ -82,11 +76,6 @@ namespace Microsoft.Xna.Framework
         public override int GetHashCode()
         {
             return Position.GetHashCode() + Direction.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return "{Position:" + Position + " Direction:" + Direction + "}";
         }
     }
 }

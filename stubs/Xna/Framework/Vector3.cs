@@ -25,22 +25,13 @@ namespace Microsoft.Xna.Framework
             Z = value;
         }
 
-        public Vector3(Vector2 value, float z)
-        {
-            X = value.X;
-            Y = value.Y;
-            Z = z;
-        }
-
         public static Vector3 Zero { get { return new Vector3(); } }
         public static Vector3 One { get { return new Vector3(1f); } }
         public static Vector3 UnitX { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 UnitY { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 UnitZ { get { return new Vector3(0f, 0f, 1f); } }
         public static Vector3 Up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 Down { get { return new Vector3(0f, -1f, 0f); } }
         public static Vector3 Right { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 Left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 Forward { get { return new Vector3(0f, 0f, -1f); } }
         public static Vector3 Backward { get { return new Vector3(0f, 0f, 1f); } }
 
@@ -64,11 +55,6 @@ namespace Microsoft.Xna.Framework
             return X * X + Y * Y + Z * Z;
         }
 
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
         public static Vector3 Normalize(Vector3 value)
         {
             return value / value.Length();
@@ -86,61 +72,15 @@ namespace Microsoft.Xna.Framework
                                vector1.X * vector2.Y - vector1.Y * vector2.X);
         }
 
-        public static float Distance(Vector3 value1, Vector3 value2)
-        {
-            return (value1 - value2).Length();
-        }
-
-        public static float DistanceSquared(Vector3 value1, Vector3 value2)
-        {
-            return (value1 - value2).LengthSquared();
-        }
-
         public static Vector3 Lerp(Vector3 value1, Vector3 value2, float amount)
         {
             return value1 + (value2 - value1) * amount;
-        }
-
-        public static Vector3 Min(Vector3 value1, Vector3 value2)
-        {
-            return new Vector3(Math.Min(value1.X, value2.X), Math.Min(value1.Y, value2.Y), Math.Min(value1.Z, value2.Z));
-        }
-
-        public static Vector3 Max(Vector3 value1, Vector3 value2)
-        {
-            return new Vector3(Math.Max(value1.X, value2.X), Math.Max(value1.Y, value2.Y), Math.Max(value1.Z, value2.Z));
-        }
-
-        public static Vector3 Clamp(Vector3 value1, Vector3 min, Vector3 max)
-        {
-            return Min(Max(value1, min), max);
-        }
-
-        public static Vector3 Negate(Vector3 value)
-        {
-            return -value;
-        }
-
-        public static Vector3 Reflect(Vector3 vector, Vector3 normal)
-        {
-            return vector - normal * (2f * Dot(vector, normal));
         }
 
         // Position transform: the row vector (X, Y, Z, 1) times the matrix.
         public static Vector3 Transform(Vector3 position, Matrix matrix)
         {
             return From(N.Vector3.Transform(position.ToNumerics(), matrix.ToNumerics()));
-        }
-
-        public static Vector3 Transform(Vector3 value, Quaternion rotation)
-        {
-            return From(N.Vector3.Transform(value.ToNumerics(), rotation.ToNumerics()));
-        }
-
-        // Direction transform: ignores the matrix's translation.
-        public static Vector3 TransformNormal(Vector3 normal, Matrix matrix)
-        {
-            return From(N.Vector3.TransformNormal(normal.ToNumerics(), matrix.ToNumerics()));
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b)
@@ -173,11 +113,6 @@ namespace Microsoft.Xna.Framework
             return value * scaleFactor;
         }
 
-        public static Vector3 operator /(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.X / b.X, a.Y / b.Y, a.Z / b.Z);
-        }
-
         public static Vector3 operator /(Vector3 value, float divider)
         {
             return new Vector3(value.X / divider, value.Y / divider, value.Z / divider);
@@ -206,11 +141,6 @@ namespace Microsoft.Xna.Framework
         public override int GetHashCode()
         {
             return X.GetHashCode() + Y.GetHashCode() + Z.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return "{X:" + X + " Y:" + Y + " Z:" + Z + "}";
         }
     }
 }

@@ -3,7 +3,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace Microsoft.Xna.Framework
 {
-    public class DrawableGameComponent : GameComponent, IDrawable
+    public class DrawableGameComponent : GameComponent
     {
         bool initialized;
         bool contentLoaded;
@@ -11,12 +11,7 @@ namespace Microsoft.Xna.Framework
         public DrawableGameComponent(Game game)
             : base(game)
         {
-            Visible = true;
         }
-
-        public bool Visible { get; set; }
-
-        public int DrawOrder { get; set; }
 
         public GraphicsDevice GraphicsDevice
         {

@@ -29,7 +29,7 @@ namespace Microsoft.Xna.Framework
         {
             Services = new GameServiceContainer();
             Components = new GameComponentCollection(this);
-            Content = new ContentManager(Services);
+            Content = new ContentManager(Services, string.Empty);
             TargetElapsedTime = TimeSpan.FromTicks(166667);
         }
 
@@ -37,7 +37,7 @@ namespace Microsoft.Xna.Framework
 
         public GameComponentCollection Components { get; private set; }
 
-        public ContentManager Content { get; set; }
+        public ContentManager Content { get; private set; }
 
         public GameServiceContainer Services { get; private set; }
 
@@ -79,7 +79,6 @@ namespace Microsoft.Xna.Framework
 
             TimeSpan now = realClock.Elapsed;
             gameTime.ElapsedRealTime = now - lastTickRealTime;
-            gameTime.TotalRealTime = now;
             lastTickRealTime = now;
             gameTime.ElapsedGameTime = TargetElapsedTime;
             gameTime.TotalGameTime += TargetElapsedTime;
@@ -163,27 +162,21 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// Updates the enabled components by UpdateOrder, ties in the order they were added.
+        /// Updates the components by UpdateOrder, ties in the order they were added.
         /// </summary>
         protected virtual void Update(GameTime gameTime)
         {
-            foreach (IUpdateable component in Components.OfType<IUpdateable>().OrderBy(c => c.UpdateOrder).ToList())
-            {
-                if (component.Enabled)
-                    component.Update(gameTime);
-            }
+            foreach (GameComponent component in Components.OfType<GameComponent>().OrderBy(c => c.UpdateOrder).ToList())
+                component.Update(gameTime);
         }
 
         /// <summary>
-        /// Draws the visible components by DrawOrder, ties in the order they were added.
+        /// Draws the drawable components in the order they were added.
         /// </summary>
         protected virtual void Draw(GameTime gameTime)
         {
-            foreach (IDrawable component in Components.OfType<IDrawable>().OrderBy(c => c.DrawOrder).ToList())
-            {
-                if (component.Visible)
-                    component.Draw(gameTime);
-            }
+            foreach (DrawableGameComponent component in Components.OfType<DrawableGameComponent>().ToList())
+                component.Draw(gameTime);
         }
 
         public void Dispose()

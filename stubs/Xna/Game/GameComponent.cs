@@ -3,17 +3,14 @@ using System;
 
 namespace Microsoft.Xna.Framework
 {
-    public class GameComponent : IGameComponent, IUpdateable, IDisposable
+    public class GameComponent : IGameComponent, IDisposable
     {
         public GameComponent(Game game)
         {
             Game = game;
-            Enabled = true;
         }
 
         public Game Game { get; private set; }
-
-        public bool Enabled { get; set; }
 
         public int UpdateOrder { get; set; }
 

@@ -17,11 +17,5 @@ namespace Microsoft.Xna.Framework
             base.InsertItem(index, item);
             game.ComponentAdded(item);
         }
-
-        protected override void SetItem(int index, IGameComponent item)
-        {
-            base.SetItem(index, item);
-            game.ComponentAdded(item);
-        }
     }
 }

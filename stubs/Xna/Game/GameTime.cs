@@ -12,6 +12,5 @@ namespace Microsoft.Xna.Framework
         public TimeSpan ElapsedGameTime { get; internal set; }
         public TimeSpan TotalGameTime { get; internal set; }
         public TimeSpan ElapsedRealTime { get; internal set; }
-        public TimeSpan TotalRealTime { get; internal set; }
     }
 }

@@ -1,22 +1,8 @@
-// Stand-in for XNA 3.1's component interfaces: IGameComponent, IUpdateable and IDrawable.
+// Stand-in for XNA 3.1's IGameComponent: what the game's component collection holds.
 namespace Microsoft.Xna.Framework
 {
     public interface IGameComponent
     {
         void Initialize();
-    }
-
-    public interface IUpdateable
-    {
-        bool Enabled { get; }
-        int UpdateOrder { get; }
-        void Update(GameTime gameTime);
-    }
-
-    public interface IDrawable
-    {
-        bool Visible { get; }
-        int DrawOrder { get; }
-        void Draw(GameTime gameTime);
     }
 }

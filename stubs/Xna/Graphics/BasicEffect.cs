@@ -17,8 +17,8 @@ namespace Microsoft.Xna.Framework.Graphics
             Projection = Matrix.Identity;
             DiffuseColor = Vector3.One;
             EmissiveColor = Vector3.Zero;
-            SpecularColor = Vector3.One;
-            SpecularPower = 16f;
+            Parameters["SpecularColor"].SetValue(Vector3.One);
+            Parameters["SpecularPower"].SetValue(16f);
             Alpha = 1f;
             AmbientLightColor = Vector3.Zero;
             FogEnabled = false;
@@ -73,18 +73,6 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             get { return Parameters["EmissiveColor"].GetValueVector3(); }
             set { Parameters["EmissiveColor"].SetValue(value); }
-        }
-
-        public Vector3 SpecularColor
-        {
-            get { return Parameters["SpecularColor"].GetValueVector3(); }
-            set { Parameters["SpecularColor"].SetValue(value); }
-        }
-
-        public float SpecularPower
-        {
-            get { return Parameters["SpecularPower"].GetValueSingle(); }
-            set { Parameters["SpecularPower"].SetValue(value); }
         }
 
         public float Alpha

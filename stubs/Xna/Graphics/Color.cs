@@ -29,35 +29,14 @@ namespace Microsoft.Xna.Framework.Graphics
         {
         }
 
-        public Color(Vector3 vector)
-            : this(vector.X, vector.Y, vector.Z, 1f)
-        {
-        }
-
-        public Color(Vector4 vector)
-            : this(vector.X, vector.Y, vector.Z, vector.W)
-        {
-        }
-
         public Color(Color rgb, byte a)
-            : this(rgb.R, rgb.G, rgb.B, a)
         {
-        }
-
-        public Color(Color rgb, float a)
-            : this(rgb.R, rgb.G, rgb.B, ToByte(a))
-        {
+            packedValue = (rgb.packedValue & 0x00ffffffu) | ((uint)a << 24);
         }
 
         private static byte ToByte(float value)
         {
             return (byte)(MathHelper.Clamp(value, 0f, 1f) * 255f + 0.5f);
-        }
-
-        public uint PackedValue
-        {
-            get { return packedValue; }
-            set { packedValue = value; }
         }
 
         public byte A
@@ -66,41 +45,6 @@ namespace Microsoft.Xna.Framework.Graphics
             set { packedValue = (packedValue & 0x00ffffffu) | ((uint)value << 24); }
         }
 
-        public byte R
-        {
-            get { return (byte)(packedValue >> 16); }
-            set { packedValue = (packedValue & 0xff00ffffu) | ((uint)value << 16); }
-        }
-
-        public byte G
-        {
-            get { return (byte)(packedValue >> 8); }
-            set { packedValue = (packedValue & 0xffff00ffu) | ((uint)value << 8); }
-        }
-
-        public byte B
-        {
-            get { return (byte)packedValue; }
-            set { packedValue = (packedValue & 0xffffff00u) | value; }
-        }
-
-        public Vector3 ToVector3()
-        {
-            return new Vector3(R / 255f, G / 255f, B / 255f);
-        }
-
-        public Vector4 ToVector4()
-        {
-            return new Vector4(R / 255f, G / 255f, B / 255f, A / 255f);
-        }
-
-        public static Color Lerp(Color value1, Color value2, float amount)
-        {
-            return new Color(Vector4.Lerp(value1.ToVector4(), value2.ToVector4(), amount));
-        }
-
-        public static Color TransparentBlack { get { return new Color(0, 0, 0, 0); } }
-        public static Color TransparentWhite { get { return new Color(255, 255, 255, 0); } }
         public static Color Black { get { return new Color(0, 0, 0); } }
         public static Color White { get { return new Color(255, 255, 255); } }
         public static Color Gray { get { return new Color(128, 128, 128); } }
@@ -130,11 +74,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public override int GetHashCode()
         {
             return packedValue.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return "{R:" + R + " G:" + G + " B:" + B + " A:" + A + "}";
         }
     }
 }

@@ -3,7 +3,6 @@
 // a placeholder) does not know its shader's declarations, so a parameter comes into being when it
 // is first looked up by name; its technique has one pass.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework.Graphics
@@ -20,7 +19,7 @@ namespace Microsoft.Xna.Framework.Graphics
         protected Effect(GraphicsDevice graphicsDevice, Effect cloneSource)
             : this(graphicsDevice)
         {
-            foreach (EffectParameter parameter in cloneSource.Parameters)
+            foreach (EffectParameter parameter in cloneSource.Parameters.Items)
                 Parameters[parameter.Name].CopyValueFrom(parameter);
         }
 
@@ -53,9 +52,9 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    public sealed class EffectParameterCollection : IEnumerable<EffectParameter>
+    public sealed class EffectParameterCollection
     {
-        readonly List<EffectParameter> parameters = new List<EffectParameter>();
+        internal readonly List<EffectParameter> Items = new List<EffectParameter>();
 
         internal EffectParameterCollection()
         {
@@ -65,25 +64,15 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             get
             {
-                foreach (EffectParameter parameter in parameters)
+                foreach (EffectParameter parameter in Items)
                 {
                     if (parameter.Name == name)
                         return parameter;
                 }
                 EffectParameter added = new EffectParameter(name);
-                parameters.Add(added);
+                Items.Add(added);
                 return added;
             }
-        }
-
-        public IEnumerator<EffectParameter> GetEnumerator()
-        {
-            return parameters.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 
@@ -102,7 +91,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         internal string Name { get; private set; }
 
-        public void SetValue(bool value) { this.value = value; }
+        internal void SetValue(bool value) { this.value = value; }
         public void SetValue(bool[] value) { this.value = (bool[])value.Clone(); }
         public void SetValue(float value) { this.value = value; }
         public void SetValue(Vector3 value) { this.value = value; }
@@ -146,7 +135,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public EffectPassCollection Passes { get; private set; }
     }
 
-    public sealed class EffectPassCollection : IEnumerable<EffectPass>
+    public sealed class EffectPassCollection
     {
         readonly EffectPass[] passes = { new EffectPass() };
 
@@ -157,11 +146,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public IEnumerator<EffectPass> GetEnumerator()
         {
             return ((IEnumerable<EffectPass>)passes).GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 

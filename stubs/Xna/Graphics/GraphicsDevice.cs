@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
-    public interface IGraphicsDeviceService
+    internal interface IGraphicsDeviceService
     {
         GraphicsDevice GraphicsDevice { get; }
     }
@@ -26,7 +26,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public PresentationParameters PresentationParameters { get; private set; }
 
-        public Viewport Viewport { get; set; }
+        public Viewport Viewport { get; private set; }
 
         public DisplayMode DisplayMode
         {

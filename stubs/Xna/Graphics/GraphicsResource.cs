@@ -10,7 +10,7 @@ namespace Microsoft.Xna.Framework.Graphics
             GraphicsDevice = graphicsDevice;
         }
 
-        public GraphicsDevice GraphicsDevice { get; private set; }
+        internal GraphicsDevice GraphicsDevice { get; private set; }
 
         public void Dispose()
         {

@@ -4,7 +4,7 @@ namespace Microsoft.Xna.Framework.Graphics
 {
     public class PresentationParameters
     {
-        public PresentationParameters()
+        internal PresentationParameters()
         {
             SwapEffect = SwapEffect.Discard;
             PresentOptions = PresentOptions.None;

@@ -16,7 +16,7 @@ namespace Microsoft.Xna.Framework.Graphics
             advance = em / 2f;
         }
 
-        public int LineSpacing { get; set; }
+        public int LineSpacing { get; private set; }
 
         /// <summary>
         /// The widest line by the number of lines; "" measures zero.

@@ -11,7 +11,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class Texture2D : Texture
     {
-        public Texture2D(GraphicsDevice graphicsDevice, int width, int height)
+        internal Texture2D(GraphicsDevice graphicsDevice, int width, int height)
             : base(graphicsDevice)
         {
         }

@@ -1,5 +1,5 @@
-// Stand-in for XNA 3.1's vertex declarations, vertex buffers and vertex types. A buffer keeps the
-// data set on it; nothing is sent to a GPU.
+// Stand-in for XNA 3.1's vertex declarations, vertex buffers and vertex types: nothing is sent to a
+// GPU, so a buffer keeps no data.
 using System;
 
 namespace Microsoft.Xna.Framework.Graphics
@@ -7,22 +7,8 @@ namespace Microsoft.Xna.Framework.Graphics
     public struct VertexElement
     {
         public VertexElement(short stream, short offset, VertexElementFormat elementFormat, VertexElementMethod elementMethod, VertexElementUsage elementUsage, byte usageIndex)
-            : this()
         {
-            Stream = stream;
-            Offset = offset;
-            VertexElementFormat = elementFormat;
-            VertexElementMethod = elementMethod;
-            VertexElementUsage = elementUsage;
-            UsageIndex = usageIndex;
         }
-
-        public short Stream { get; set; }
-        public short Offset { get; set; }
-        public VertexElementFormat VertexElementFormat { get; set; }
-        public VertexElementMethod VertexElementMethod { get; set; }
-        public VertexElementUsage VertexElementUsage { get; set; }
-        public byte UsageIndex { get; set; }
     }
 
     public class VertexDeclaration : GraphicsResource
@@ -42,11 +28,8 @@ namespace Microsoft.Xna.Framework.Graphics
         {
         }
 
-        internal Array Data { get; private set; }
-
         public void SetData<T>(T[] data) where T : struct
         {
-            Data = (T[])data.Clone();
         }
     }
 
@@ -85,17 +68,5 @@ namespace Microsoft.Xna.Framework.Graphics
             new VertexElement(0, 12, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Normal, 0),
             new VertexElement(0, 24, VertexElementFormat.Vector2, VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 0)
         };
-
-        public VertexPositionNormalTexture(Vector3 position, Vector3 normal, Vector2 textureCoordinate)
-        {
-            Position = position;
-            Normal = normal;
-            TextureCoordinate = textureCoordinate;
-        }
-
-        public static int SizeInBytes
-        {
-            get { return 32; }
-        }
     }
 }

@@ -3,8 +3,8 @@ namespace Microsoft.Xna.Framework.Graphics
 {
     public struct Viewport
     {
-        public int Width { get; set; }
+        public int Width { get; internal set; }
 
-        public int Height { get; set; }
+        public int Height { get; internal set; }
     }
 }

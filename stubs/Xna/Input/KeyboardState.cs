@@ -8,7 +8,7 @@ namespace Microsoft.Xna.Framework.Input
         // Ascending key values, as XNA reports them; null in a default state (no key down).
         private Keys[] pressed;
 
-        public KeyboardState(params Keys[] keys)
+        internal KeyboardState(params Keys[] keys)
         {
             pressed = keys.Distinct().OrderBy(k => k).ToArray();
         }
