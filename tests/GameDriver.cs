@@ -32,12 +32,12 @@ namespace tests
         }
 
         /// <summary>
-        /// A new game with no keys held and no remote, after its first frame.
+        /// A new game with no keys held, and the given virtual remote or none, after its first frame.
         /// </summary>
-        public static MainGame Start()
+        public static MainGame Start(WiimoteLib.WiimoteState remote = null)
         {
             Keyboard.Release(Enum.GetValues<Keys>());
-            WiimoteLib.Wiimote.Virtual = null;
+            WiimoteLib.Wiimote.Virtual = remote;
             MainGame game = new MainGame();
             game.Tick();
             return game;

@@ -201,10 +201,8 @@ namespace tests
         [Fact]
         public void RemoteButtonsWorkAsKeys()
         {
-            Keyboard.Release(System.Enum.GetValues<Keys>());
-            var remote = Wiimote.Virtual = new WiimoteState();
-            var game = new MainGame();
-            game.Tick();
+            var remote = new WiimoteState();
+            var game = GameDriver.Start(remote);
             game.Run(30.5);
             game.RunUntil(() => GameDriver.HasScreen<VideoScreen>() && !GameDriver.HasScreen<LoadingScreen>(), 5);
             Press(game, ref remote.ButtonState.Plus);

@@ -26,16 +26,6 @@ namespace tests
             return Manager.GetScreens().OfType<T>().Single();
         }
 
-        // GameDriver.Start clears Wiimote.Virtual, so the remote is attached here before the first tick.
-        static MainGame StartWithRemote()
-        {
-            Keyboard.Release(Enum.GetValues<Keys>());
-            Wiimote.Virtual = new WiimoteState();
-            MainGame game = new MainGame();
-            game.Tick();
-            return game;
-        }
-
         [Fact]
         public void MenuFadesInOverItsOnTimeScaledByItsDelayCoefficient()
         {
@@ -132,7 +122,7 @@ namespace tests
         [Fact]
         public void HeldKeyOrButtonMovesTheMenuOnce()
         {
-            MainGame game = StartWithRemote();
+            MainGame game = GameDriver.Start(new WiimoteState());
             InputState input = Manager.input;
             Keyboard.Hold(Keys.Down);
             game.Tick();
@@ -157,7 +147,7 @@ namespace tests
         [Fact]
         public void RightAltEnterIsNoSelectEscapeIsCancelAndPauseBOnlyCancelsHomeOnlyPauses()
         {
-            MainGame game = StartWithRemote();
+            MainGame game = GameDriver.Start(new WiimoteState());
             InputState input = Manager.input;
             Keyboard.Hold(Keys.RightAlt, Keys.Enter);
             game.Tick();
