@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using telronix;
 using Xunit;
@@ -90,6 +91,28 @@ namespace tests
         public static bool Shows(this MainGame game, string text)
         {
             return game.GraphicsDevice.DrawnStrings.Any(s => s == text);
+        }
+
+        /// <summary>
+        /// The folder of highscores.xml under the temporary application data.
+        /// </summary>
+        public static string HighscoreFolder
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "esetgame"); }
+        }
+
+        public static void ClearHighscores()
+        {
+            if (Directory.Exists(HighscoreFolder))
+                Directory.Delete(HighscoreFolder, true);
+        }
+
+        /// <summary>
+        /// The newest cue of that name the game's sound bank made.
+        /// </summary>
+        public static Cue LastCue(string name)
+        {
+            return EngineState.Instance.Sound.soundBank.Cues.Last(c => c.Name == name);
         }
 
         public static bool HasScreen<T>()

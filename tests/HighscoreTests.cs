@@ -10,13 +10,11 @@ namespace tests
 {
     public class HighscoreTests
     {
-        static readonly string Folder = Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "esetgame");
-        static readonly string FilePath = Path.Combine(Folder, "highscores.xml");
+        static readonly string FilePath = Path.Combine(GameDriver.HighscoreFolder, "highscores.xml");
 
         public HighscoreTests()
         {
-            if (Directory.Exists(Folder))
-                Directory.Delete(Folder, true);
+            GameDriver.ClearHighscores();
         }
 
         [Fact]
@@ -54,7 +52,7 @@ namespace tests
         [Fact]
         public void DamagedFileGivesAnEmptyTableThatSavesOverIt()
         {
-            Directory.CreateDirectory(Folder);
+            Directory.CreateDirectory(GameDriver.HighscoreFolder);
             File.WriteAllText(FilePath, "<highscores><Table><ScoreInstance><Score>12");
 
             HighscoreTable table = new HighscoreTable();

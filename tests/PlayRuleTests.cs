@@ -32,11 +32,6 @@ namespace tests
             return virus;
         }
 
-        static Cue LastCue(string name)
-        {
-            return State.Sound.soundBank.Cues.Last(c => c.Name == name);
-        }
-
         static List<JetParticleSystem> Jets(MainGame game)
         {
             SceneTunel scene = game.Components.OfType<SceneTunel>().Single();
@@ -136,7 +131,7 @@ namespace tests
             Assert.Equal(100, actor.Score);
             Assert.Equal(1, actor.Catches);
             Assert.Equal(0, actor.Penalties);
-            Assert.True(LastCue("catch4").IsPlaying);
+            Assert.True(GameDriver.LastCue("catch4").IsPlaying);
             Assert.DoesNotContain(caught, State.Virus.ActiveViruses);
             Assert.Contains(caught, State.Virus.NeutralizedViruses);
 
@@ -144,7 +139,7 @@ namespace tests
             game.Tick();
             Assert.Equal(1, actor.Penalties);
             Assert.Equal(100, actor.Score);
-            Assert.True(LastCue("penalty2").IsPlaying);
+            Assert.True(GameDriver.LastCue("penalty2").IsPlaying);
             Assert.DoesNotContain(missed, State.Virus.ActiveViruses);
         }
 
@@ -165,8 +160,8 @@ namespace tests
             Assert.Equal(0, actor.Score);
             Assert.Equal(0, actor.Catches);
             Assert.Equal(0, actor.Penalties);
-            Assert.False(LastCue("catch4").IsPlaying);
-            Assert.False(LastCue("penalty2").IsPlaying);
+            Assert.False(GameDriver.LastCue("catch4").IsPlaying);
+            Assert.False(GameDriver.LastCue("penalty2").IsPlaying);
         }
 
         [Fact]
@@ -253,12 +248,12 @@ namespace tests
         {
             MainGame game = Round();
             game.Run(2.5);
-            Cue turbine = LastCue("jetfull");
+            Cue turbine = GameDriver.LastCue("jetfull");
             Assert.True(turbine.IsPlaying);
             State.Virus.StartExplosion();
-            Cue shot = LastCue("shot4");
+            Cue shot = GameDriver.LastCue("shot4");
             shot.Pause();
-            Cue caught = LastCue("catch4");
+            Cue caught = GameDriver.LastCue("catch4");
 
             State.Game.Pause();
             game.Run(0.5);

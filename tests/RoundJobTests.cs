@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -16,18 +15,6 @@ namespace tests
         static EngineState S
         {
             get { return EngineState.Instance; }
-        }
-
-        static void DeleteHighscores()
-        {
-            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "esetgame", "highscores.xml");
-            if (File.Exists(file))
-                File.Delete(file);
-        }
-
-        static Cue Last(string cue)
-        {
-            return S.Sound.soundBank.Cues.Last(c => c.Name == cue);
         }
 
         static MainGame StartRound(bool leftHanded = false)
@@ -68,20 +55,20 @@ namespace tests
 
             game.RunUntil(() => S.Virus.ActiveViruses.Count > 0, 5);
             Assert.True(S.TotalElapsedSeconds >= 7);
-            Assert.True(game.Shows("Skóre:") && Last("jetfull").IsPlaying && Last("shot4").IsPlaying);
+            Assert.True(game.Shows("Skóre:") && GameDriver.LastCue("jetfull").IsPlaying && GameDriver.LastCue("shot4").IsPlaying);
             var virus = S.Virus.ActiveViruses[0];
             virus.TargetVector = Vector3.Normalize(new Vector3(-0.8f, 1.8f, 0) - virus.Position);
             game.RunUntil(() => virus.Position.Z > -5, 3);
             game.Tap(Keys.K);
             game.RunUntil(() => !S.Virus.ActiveViruses.Contains(virus), 2);
             Assert.Equal((100, 1, 0), (S.Actor.Score, S.Actor.Catches, S.Actor.Penalties));
-            Assert.True(Last("catch4").IsPlaying && S.Utility.Fading);
+            Assert.True(GameDriver.LastCue("catch4").IsPlaying && S.Utility.Fading);
             Assert.Equal(new Color(0.2f, 0.2f, 0.2f), S.Utility.FadeTo);
             game.Run(0.1);
             Assert.True(game.Shows("100"));
 
             game.RunUntil(() => S.Actor.Penalties == 1, 20);
-            Assert.True(Last("penalty2").IsPlaying && S.Utility.Fading);
+            Assert.True(GameDriver.LastCue("penalty2").IsPlaying && S.Utility.Fading);
             Assert.Equal(new Color(0.6f, 0f, 0f), S.Utility.FadeTo);
             S.Actor.Penalties = 4;
             game.RunUntil(() => S.Actor.Penalties == 5, 20);
@@ -123,12 +110,12 @@ namespace tests
             Assert.Equal(GamePlayState.Paused, S.PlayState);
             Assert.Equal(time, S.TotalElapsedSeconds);
             Assert.Equal(position, virus.Position);
-            Assert.True(Last("jetfull").IsPaused);
+            Assert.True(GameDriver.LastCue("jetfull").IsPaused);
 
             game.Tap(Keys.Enter);
             game.Run(1);
             Assert.Equal(GamePlayState.Playing, S.PlayState);
-            Assert.True(S.TotalElapsedSeconds > time && Last("jetfull").IsPlaying);
+            Assert.True(S.TotalElapsedSeconds > time && GameDriver.LastCue("jetfull").IsPlaying);
             Assert.False(game.Shows("Pokračovať v hre"));
 
             game.Tap(Keys.P);
@@ -150,7 +137,7 @@ namespace tests
         [Fact]
         public void ResultShowsScoreAndRateThenSavesTheEnteredName()
         {
-            DeleteHighscores();
+            GameDriver.ClearHighscores();
             var game = StartRound();
             game.RunUntilShown("go");
             (S.Actor.Score, S.Actor.Catches, S.Actor.Penalties) = (1500, 15, 5);
@@ -173,7 +160,7 @@ namespace tests
         [Fact]
         public void TopScoresListTheFileBestFirstUnderSolverenAndClear()
         {
-            DeleteHighscores();
+            GameDriver.ClearHighscores();
             var table = new HighscoreTable();
             table.NewHighScore(300, "LOW");
             table.NewHighScore(900, "HIGH");
@@ -201,15 +188,15 @@ namespace tests
         {
             var game = GameDriver.Start();
             game.Tap(Keys.Down);
-            Assert.True(Last("menu").IsPlaying);
+            Assert.True(GameDriver.LastCue("menu").IsPlaying);
             game.Tap(Keys.Up);
             game.Tap(Keys.Enter);
-            Assert.True(Last("confirm").IsPlaying);
+            Assert.True(GameDriver.LastCue("confirm").IsPlaying);
             game.RunUntilShown("Vyberte si");
             game.Tap(Keys.Enter);
 
             game.RunUntil(() => S.TotalElapsedSeconds >= 4, 6);
-            var turbine = Last("jetfull");
+            var turbine = GameDriver.LastCue("jetfull");
             Assert.True(turbine.IsPlaying);
             Assert.InRange(turbine.GetVariable("PitchLevel"), 1, 99);
             game.RunUntil(() => S.TotalElapsedSeconds >= 6.6, 3);
@@ -217,16 +204,16 @@ namespace tests
 
             game.Tap(Keys.K);
             game.Run(0.3);
-            Assert.True(Last("leftfoot").IsPlaying && Last("rightfoot").IsPlaying);
+            Assert.True(GameDriver.LastCue("leftfoot").IsPlaying && GameDriver.LastCue("rightfoot").IsPlaying);
             Assert.True(S.Camera.Position.X < 0);
             Assert.Equal(S.Camera.Position, S.Sound.listener.Position);
 
-            var pausedBefore = Last("rightfoot");
+            var pausedBefore = GameDriver.LastCue("rightfoot");
             pausedBefore.Pause();
             game.Tap(Keys.P);
-            Assert.True(turbine.IsPaused && Last("leftfoot").IsPaused);
+            Assert.True(turbine.IsPaused && GameDriver.LastCue("leftfoot").IsPaused);
             game.Tap(Keys.P);
-            Assert.True(turbine.IsPlaying && Last("leftfoot").IsPlaying && pausedBefore.IsPaused);
+            Assert.True(turbine.IsPlaying && GameDriver.LastCue("leftfoot").IsPlaying && pausedBefore.IsPaused);
 
             S.Actor.Penalties = 5;
             game.Run(1.8);
@@ -234,7 +221,7 @@ namespace tests
             game.RunUntilShown("dosiahli ste skóre", 5);
             Assert.True(turbine.IsStopped);
             game.Tap(Keys.Escape);
-            Assert.True(Last("menu3").IsPlaying);
+            Assert.True(GameDriver.LastCue("menu3").IsPlaying);
             game.RunUntilShown("Štart");
         }
     }
