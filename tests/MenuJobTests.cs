@@ -145,18 +145,22 @@ namespace tests
             game.RunUntilShown("9", 2);
             state.TotalElapsedSeconds = 9.9;
             game.RunUntil(() => game.Shows("go") && game.Shows("Pripravte sa na hru."), 1);
+            Assert.False(game.Shows("Vírusy v systéme:"));
 
             var virus = state.Virus;
             int went = 0;
+            bool hud = false;
             game.RunUntil(() =>
             {
                 Assert.True(virus.ActiveViruses.Count <= 1);
+                hud |= game.Shows("Vírusy v systéme:");
                 if (virus.VirusesWent > went)
                     state.TotalElapsedSeconds += 3 * (virus.VirusesWent - went); // skip each pause
                 went = virus.VirusesWent;
                 return game.Shows("Tutorial Over");
             }, 60);
             Assert.Equal(10, virus.VirusesWent);
+            Assert.True(hud);
             RunUntilMenu(game);
         }
 

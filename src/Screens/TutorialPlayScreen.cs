@@ -249,7 +249,8 @@ namespace telronix.Screens {
                     pos.Y += (font.LineSpacing + 5);
 
                     spriteBatch.DrawString(font, text3, pos, color, 0, Vector2.Zero, 1.0f, SpriteEffects.None, 1);
-                }
+                } else
+                    DrawHUD(spriteBatch, MathHelper.Clamp(((float)time - 11.0f) / 2.0f, 0, 1));
 
             spriteBatch.End();
 
