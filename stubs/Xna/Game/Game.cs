@@ -1,6 +1,7 @@
 // Stand-in for XNA 3.1's Game: the life cycle (Initialize, LoadContent, fixed-step Update and Draw
 // through the components) with no window. Tick runs one step at once; Run ticks in real time until
-// Exit and prints each new screen's drawn strings as one line on standard output.
+// Exit and prints each new screen's drawn strings as one line on standard output, in the colours
+// they were drawn with (faint under half opacity) when the output is a terminal.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -23,7 +24,7 @@ namespace Microsoft.Xna.Framework
         bool contentLoaded;
         TimeSpan lastTickRealTime;
         DateTime nextTickDue;
-        IList<string> lastPrinted;
+        string lastPrinted;
 
         public Game()
         {
@@ -95,13 +96,14 @@ namespace Microsoft.Xna.Framework
             {
                 device.EndFrame();
                 if (inRun)
-                    PrintDrawnStrings(device.DrawnStrings);
+                    PrintDrawnStrings(device);
             }
         }
 
         /// <summary>
         /// Ticks in real time, one step every TargetElapsedTime, until Exit is called. Each frame
-        /// whose drawn strings differ from the last printed ones is printed as one line.
+        /// whose drawn strings or their printed colours differ from the last printed ones is
+        /// printed as one line.
         /// </summary>
         public void Run()
         {
@@ -225,12 +227,21 @@ namespace Microsoft.Xna.Framework
             component.Initialize();
         }
 
-        void PrintDrawnStrings(IList<string> strings)
+        void PrintDrawnStrings(GraphicsDevice device)
         {
-            if (lastPrinted != null && lastPrinted.SequenceEqual(strings))
+            string[] parts = new string[device.DrawnStrings.Count];
+            for (int i = 0; i < parts.Length; i++)
+            {
+                parts[i] = device.DrawnStrings[i].Replace("\r", "").Replace('\n', ' ');
+                Color color = device.DrawnColors[i];
+                if (!Console.IsOutputRedirected)
+                    parts[i] = string.Format("\x1b[38;2;{0};{1};{2}{3}m{4}\x1b[0m", color.R, color.G, color.B, color.A < 128 ? ";2" : "", parts[i]);
+            }
+            string line = string.Join(" | ", parts);
+            if (line == lastPrinted)
                 return;
-            lastPrinted = strings;
-            Console.WriteLine(string.Join(" | ", strings).Replace("\r", "").Replace('\n', ' '));
+            lastPrinted = line;
+            Console.WriteLine(line);
         }
     }
 }

@@ -45,6 +45,21 @@ namespace Microsoft.Xna.Framework.Graphics
             set { packedValue = (packedValue & 0x00ffffffu) | ((uint)value << 24); }
         }
 
+        public byte R
+        {
+            get { return (byte)(packedValue >> 16); }
+        }
+
+        public byte G
+        {
+            get { return (byte)(packedValue >> 8); }
+        }
+
+        public byte B
+        {
+            get { return (byte)packedValue; }
+        }
+
         public static Color Black { get { return new Color(0, 0, 0); } }
         public static Color White { get { return new Color(255, 255, 255); } }
         public static Color Gray { get { return new Color(128, 128, 128); } }

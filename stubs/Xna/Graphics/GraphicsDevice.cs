@@ -1,6 +1,6 @@
 // Stand-in for XNA 3.1's GraphicsDevice: holds presentation parameters, viewport, render state and
 // the vertex declaration set as values; draw calls draw nothing. The strings SpriteBatch draws
-// during a frame are kept, and after the frame are readable as DrawnStrings.
+// during a frame are kept with their colours, and after the frame are readable as DrawnStrings.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +16,8 @@ namespace Microsoft.Xna.Framework.Graphics
         readonly GraphicsAdapter adapter;
         List<string> frameStrings = new List<string>();
         IList<string> drawnStrings = new List<string>().AsReadOnly();
+        List<Color> frameColors = new List<Color>();
+        IList<Color> drawnColors = new List<Color>().AsReadOnly();
 
         internal GraphicsDevice(GraphicsAdapter adapter, PresentationParameters presentationParameters)
         {
@@ -50,6 +52,14 @@ namespace Microsoft.Xna.Framework.Graphics
             get { return drawnStrings; }
         }
 
+        /// <summary>
+        /// The colour each of DrawnStrings was drawn with.
+        /// </summary>
+        internal IList<Color> DrawnColors
+        {
+            get { return drawnColors; }
+        }
+
         public void Clear(Color color)
         {
         }
@@ -81,16 +91,19 @@ namespace Microsoft.Xna.Framework.Graphics
         internal void BeginFrame()
         {
             frameStrings = new List<string>();
+            frameColors = new List<Color>();
         }
 
         internal void EndFrame()
         {
             drawnStrings = frameStrings.AsReadOnly();
+            drawnColors = frameColors.AsReadOnly();
         }
 
-        internal void AddDrawnString(string text)
+        internal void AddDrawnString(string text, Color color)
         {
             frameStrings.Add(text);
+            frameColors.Add(color);
         }
     }
 }

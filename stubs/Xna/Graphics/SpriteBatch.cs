@@ -1,6 +1,6 @@
 // Stand-in for XNA 3.1's SpriteBatch: draws no pixels. It sets the render states a sprite batch
 // sets (and restores them under SaveStateMode.SaveState), and hands each string drawn with
-// DrawString to the device when the batch is flushed, which is the renderer's visible output.
+// DrawString, with its colour, to the device when the batch is flushed, which is the renderer's visible output.
 using System;
 using System.Collections.Generic;
 
@@ -38,7 +38,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class SpriteBatch : GraphicsResource
     {
-        readonly List<string> pending = new List<string>();
+        readonly List<KeyValuePair<string, Color>> pending = new List<KeyValuePair<string, Color>>();
         bool inBeginEnd;
         SpriteBlendMode blendMode;
         SpriteSortMode sortMode;
@@ -90,8 +90,8 @@ namespace Microsoft.Xna.Framework.Graphics
             inBeginEnd = false;
             if (sortMode != SpriteSortMode.Immediate)
                 SetRenderState();
-            foreach (string text in pending)
-                GraphicsDevice.AddDrawnString(text);
+            foreach (KeyValuePair<string, Color> text in pending)
+                GraphicsDevice.AddDrawnString(text.Key, text.Value);
             pending.Clear();
             if (savedState != null)
             {
@@ -117,12 +117,12 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color)
         {
-            AddString(spriteFont, text);
+            AddString(spriteFont, text, color);
         }
 
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
-            AddString(spriteFont, text);
+            AddString(spriteFont, text, color);
         }
 
         void CheckDraw(Texture2D texture)
@@ -133,7 +133,7 @@ namespace Microsoft.Xna.Framework.Graphics
                 throw new InvalidOperationException("Begin must be called successfully before a Draw can be called.");
         }
 
-        void AddString(SpriteFont spriteFont, string text)
+        void AddString(SpriteFont spriteFont, string text, Color color)
         {
             if (spriteFont == null)
                 throw new ArgumentNullException("spriteFont");
@@ -142,9 +142,9 @@ namespace Microsoft.Xna.Framework.Graphics
             if (!inBeginEnd)
                 throw new InvalidOperationException("Begin must be called successfully before a Draw can be called.");
             if (sortMode == SpriteSortMode.Immediate)
-                GraphicsDevice.AddDrawnString(text);
+                GraphicsDevice.AddDrawnString(text, color);
             else
-                pending.Add(text);
+                pending.Add(new KeyValuePair<string, Color>(text, color));
         }
 
         /// <summary>
