@@ -89,7 +89,7 @@ namespace telronix
 		    try
 		    {
                 //Get the path of where the application data should be
-                string path = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + FilePathFragment;
+                string path = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create) + FilePathFragment;
     
                 //Create the directory in case it doesn't exist
                 if (!Directory.Exists(path))
@@ -189,7 +189,7 @@ namespace telronix
             // Write errors are swallowed. The table in memory stays as it is even if saving fails.
             try{
                 //Get the path of where the application data should be
-                string path = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + FilePathFragment;
+                string path = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create) + FilePathFragment;
 	
 	            //Create the directory in case it doesn't exist
 	            if (!Directory.Exists(path))

@@ -20,16 +20,16 @@ namespace tests
     {
         public const double Step = 0.008;
 
+        static readonly string AppData = Path.Combine(Path.GetTempPath(), "telronix-tests-" + Environment.ProcessId);
+
         /// <summary>
-        /// Points the application-data folder at a temporary one before any test runs, so no
-        /// real high-score file is touched.
+        /// Points the application-data folder at a temporary one, not made yet as on a new account,
+        /// before any test runs, so no real high-score file is touched.
         /// </summary>
         [ModuleInitializer]
         internal static void UseTemporaryAppData()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "telronix-tests-" + Environment.ProcessId);
-            Directory.CreateDirectory(dir);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
         }
 
         /// <summary>
@@ -98,13 +98,13 @@ namespace tests
         /// </summary>
         public static string HighscoreFolder
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "esetgame"); }
+            get { return Path.Combine(AppData, "esetgame"); }
         }
 
         public static void ClearHighscores()
         {
-            if (Directory.Exists(HighscoreFolder))
-                Directory.Delete(HighscoreFolder, true);
+            if (Directory.Exists(AppData))
+                Directory.Delete(AppData, true);
         }
 
         /// <summary>

@@ -41,6 +41,7 @@ namespace tests
             int[] scores = { 300, 1200, 100, 800, 1100, 500, 200, 900, 1000, 600, 400, 700 };
             foreach (int score in scores)
                 table.NewHighScore(score, "N" + score);
+            Assert.True(File.Exists(FilePath));
             int[] best = { 1200, 1100, 1000, 900, 800, 700, 600, 500, 400, 300 };
             Assert.Equal(best, table.hiscores.Table.Select(s => s.Score));
 
