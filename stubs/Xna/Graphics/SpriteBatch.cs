@@ -1,6 +1,7 @@
 // Stand-in for XNA 3.1's SpriteBatch: draws no pixels. It sets the render states a sprite batch
 // sets (and restores them under SaveStateMode.SaveState), and hands each string drawn with
-// DrawString, with its colour, to the device when the batch is flushed, which is the renderer's visible output.
+// DrawString, with its colour, to the device when the batch is flushed, which is the renderer's
+// visible output.
 using System;
 using System.Collections.Generic;
 
