@@ -24,7 +24,7 @@ namespace telronix
         /// fading is -1 when idle; setting Fading to true restarts from 0 so the next Update
         /// records the start time.
         /// </summary>
-        public Boolean Fading { get { return fading!=-1; } set { fading = value ? 0 : -1; } }
+        public Boolean Fading { get { return fading!=-1; } set { fading = value ? 0 : -1; FadeStarted = null; } }
         public double FadeDelay { get; set; }
         double fading = -1;
         double? FadeStarted = null;

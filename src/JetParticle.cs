@@ -32,6 +32,7 @@ namespace telronix {
             this.Position = OtherParticle.Position;
             this.Velocity = OtherParticle.Velocity;
             this.Orientation = OtherParticle.Orientation;
+            this.Offset = OtherParticle.Offset;
         }
     }
 }

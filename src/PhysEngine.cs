@@ -312,7 +312,7 @@ namespace telronix
             }
             else
             {
-                if (dist.X > 0.01f)
+                if (Math.Abs(dist.X) > 0.01f)
                 {
                     dist.X = dist.X + Math.Sign(dist.X) * PhysUtility.XFriction * FrameLenSec;
                 }

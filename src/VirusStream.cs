@@ -47,6 +47,8 @@ namespace telronix
         private const float verticalVelocityRange = 0.1f;
         private Vector3 InHandOffset = new Vector3(-0.025f, 0.02f, -0.11f);
         private float Scale = 0.018f;
+        // One generator for the whole stream, so frames within one clock tick differ.
+        private Random rand = new Random();
 
         public int VirusesWent = 0;
 
@@ -341,8 +343,6 @@ namespace telronix
             float perfragment = (float)engine.ElapsedSeconds;
             float rotationalPerFragment = perfragment * 15;
 
-            Random rand = new Random();
-            
             bool gameOver = engine.GameOver;
 
             HandActor actor = engine.Actor;
