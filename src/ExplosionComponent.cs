@@ -34,11 +34,12 @@ namespace telronix
         public Matrix World;
         public BasicEffect Effect;
 
+        // One generator for all layers, so layers randomized in the same clock tick differ.
+        static Random rand = new Random();
+
         public void Randomize()
         {
-            // A new Random on each call is seeded from the clock, so layers randomized in the same
-            // tick can get the same angle.
-            Rotation = ((float)new Random().NextDouble()) * MathHelper.TwoPi;
+            Rotation = ((float)rand.NextDouble()) * MathHelper.TwoPi;
         }
 
         public void LoadExplode(Game game)
