@@ -212,13 +212,13 @@ namespace telronix
                 vel += StartVector;
             }
 
-            float fftf = 0.007f;
+            float wobbleRadius = 0.007f;
 
             // Small circular wobble of radius 0.007 per update, one turn per second of particle
             // age. It is not scaled by frame time.
-            Vector3 toggle = new Vector3((float)Math.Sin(time) *fftf, (float)Math.Cos(time)* fftf,0);
+            Vector3 wobble = new Vector3((float)Math.Sin(time) *wobbleRadius, (float)Math.Cos(time)* wobbleRadius,0);
 
-            cParticle.Position += toggle+(vel * fElapsedTimeInSeconds);
+            cParticle.Position += wobble+(vel * fElapsedTimeInSeconds);
 
             // Crossing Z = 0 sets the age to twice the lifetime so the particle expires at once.
             if (cParticle.Position.Z > 0)
@@ -229,16 +229,16 @@ namespace telronix
             {
                 Vector3 disp = repulsiveCenter - cParticle.Position;
 
-                float len = disp.LengthSquared();
+                float lengthSquared = disp.LengthSquared();
 
                 // Only particles within √15 ≈ 3.9 units are pushed. The push grows as 0.1 /
-                // distance², and dividing by len avoids nothing at zero distance.
-                if (len < 15)
+                // distance², and dividing by lengthSquared avoids nothing at zero distance.
+                if (lengthSquared < 15)
                 {
                     // Damps the sideways push so the deflection mostly moves particles in Y and Z.
                     disp.X *=0.4f;
 
-                    cParticle.Position -= disp * (0.1f / len);
+                    cParticle.Position -= disp * (0.1f / lengthSquared);
 
                 }
             }

@@ -270,8 +270,8 @@ namespace telronix
 
 
             Vector3 pos = Actor.HandPosition;
-            Vector3 cDiminit = Target.Position;
-            Vector3 dist = cDiminit - pos;
+            Vector3 targetPosition = Target.Position;
+            Vector3 dist = targetPosition - pos;
             if (dist.Z > 0 || dist.LengthSquared() < 0.001)
             {
                 TargetGoto = false;
@@ -286,9 +286,9 @@ namespace telronix
 
             // Time until the virus reaches hand depth. Example: Z gap 2, stream speed 4, vel.Z 0.5
             // gives 1 s. Under 0.05 s the move is dropped.
-            float time2 = Math.Abs(dist.Z / (final_speed * vel.Z));
+            float timeLeft = Math.Abs(dist.Z / (final_speed * vel.Z));
 
-            if (time2 < 0.05f)
+            if (timeLeft < 0.05f)
             {
                 TargetGoto = false;
                 Target = null;
@@ -296,9 +296,9 @@ namespace telronix
             }
 
             // The hand moves only in X and Y. X becomes the speed needed to close the gap in
-            // time2.
+            // timeLeft.
             dist.Z = 0;
-            dist.X = dist.X / (time2);
+            dist.X = dist.X / (timeLeft);
             float difX = dist.Length();
 
             if (Math.Abs(difX) > MaxDifX)
@@ -308,7 +308,7 @@ namespace telronix
             {
                 // Adds one step of gravity to cancel what CollisionDetection takes away before
                 // moving.
-                dist.Y = dist.Y / time2 + PhysUtility.Gravity * FrameLenSec;
+                dist.Y = dist.Y / timeLeft + PhysUtility.Gravity * FrameLenSec;
             }
             else
             {

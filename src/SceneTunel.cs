@@ -297,7 +297,7 @@ namespace telronix
                 // меняем pitch звука в зависимости от состояния
                 if (cue.IsPlaying)
                     if (decA > 0.0001)
-                        cue.SetVariable("PitchLevel", MathHelper.Clamp((float)decA * 100, 0, 100));
+                        cue.SetVariable("PitchLevel", MathHelper.Clamp(decA * 100, 0, 100));
                     else
                         turbineSound.Stop();
 
@@ -317,8 +317,8 @@ namespace telronix
             else
             {
                 // StartHoldup pushes the whole startup timeline back.
-                float itime = START_TURBINE + engineState.StartHoldup;
-                if (elapsedTime >= itime) // 2 секунды ждем, всё в сн.
+                float turbineStart = START_TURBINE + engineState.StartHoldup;
+                if (elapsedTime >= turbineStart) // 2 секунды ждем, всё в сн.
                 {
                     // The pitch is reset to 0 before Play, so a restarted cue begins at idle
                     // pitch. It is then raised along the ramp.
@@ -329,7 +329,7 @@ namespace telronix
                         turbineSound.Play();
 
                     // Goes from 0 to 1 over 4.5 s after the turbine starts.
-                    float iStateMult = MathHelper.Clamp((float)((elapsedTime - itime) / STARTING_TURBINE), 0, 1);
+                    float iStateMult = MathHelper.Clamp((float)((elapsedTime - turbineStart) / STARTING_TURBINE), 0, 1);
                     // меняем pitch звука в зависимости от состояния
                     cue.SetVariable("PitchLevel", MathHelper.Clamp(iStateMult * 100, 0, 100));
 
@@ -337,17 +337,17 @@ namespace telronix
                     Quaternion q = Quaternion.CreateFromAxisAngle(Vector3.Backward, elapsedTimeF * TurbineSpeed * (float)Math.Pow(iStateMult, 3));
                     TunelTransforms[turbine.ParentBone.Index] *= turbineToPivot * Matrix.CreateFromQuaternion(q) * turbineBack;
                 }
-                float itim2 = START_JET + engineState.StartHoldup;
-                if (elapsedTime >= itim2)
+                float jetStart = START_JET + engineState.StartHoldup;
+                if (elapsedTime >= jetStart)
                 {
                     // The jets ramp up over 3.5 s (6.5 - 3), reaching full output together with
                     // the turbine.
-                    float mult2 = MathHelper.Clamp((float)((elapsedTime - itim2) / (FULL_SPEED_TURBINE - START_JET)), 0, 1);
+                    float jetStateMult = MathHelper.Clamp((float)((elapsedTime - jetStart) / (FULL_SPEED_TURBINE - START_JET)), 0, 1);
 
                     foreach (IDPSFParticleSystem ps in particleSystemManager)
                     {
                         ((JetParticleSystem)ps).RepulsiveCenter = EngineState.Instance.Actor.Position + new Vector3(0, 1.7f, 0);
-                        ps.Emitter.ParticlesPerSecond = MathHelper.Lerp(0f, JetParticleSystem.NumParticles, (float)Math.Pow(mult2, 3));
+                        ps.Emitter.ParticlesPerSecond = MathHelper.Lerp(0f, JetParticleSystem.NumParticles, (float)Math.Pow(jetStateMult, 3));
                         ps.Update(elapsedTimeF);
                     }
                 }
