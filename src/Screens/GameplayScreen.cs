@@ -132,7 +132,7 @@ namespace telronix.Screens
                 var actor = EngineState.Instance.Actor;
                 // The fifth miss ends play, matching the five markers in the HUD; GameOverTime
                 // starts the end animation clock.
-                if (actor.Penalties >= 5)
+                if (actor.Penalties >= HandActor.PenaltiesGameOver)
                 {
                     state.GameOver = true;
                     state.GameOverTime = state.TotalElapsedSeconds;
@@ -186,7 +186,7 @@ namespace telronix.Screens
             var penalties = actor.Penalties;
             // Five marker slots 54 px apart; the first Penalties slots use the left 41 px frame of
             // the sprite sheet and the rest use the frame at x 42.
-            for (int j = 0; j < 5; j++)
+            for (int j = 0; j < HandActor.PenaltiesGameOver; j++)
             {
                 spriteBatch.Draw(virusSprite, new Rectangle(1600 + j * 54, pos + 74, 41, 41), new Rectangle(j < penalties ? 0 : 42, 0, 41, 41), color);
             }

@@ -39,7 +39,7 @@ namespace telronix.Screens
                 instructions =
                     "Cieľom hry je dosiahnuť čo možno najvyššie skóre.\n" +
                     "Herné skóre získavate chytením červeného vírusu.\n" +
-                    "No, pozor! Ak nechytíte " + 5.ToString() + " vírusov, hra končí.\n\n" +
+                    "No, pozor! Ak nechytíte " + HandActor.PenaltiesGameOver.ToString() + " vírusov, hra končí.\n\n" +
                     "Chytenie vírusu je sprevádzané bielym zábleskom.\n" +
                     "Únik vírusu je naopak sprevádzaný červeným zábleskom.";
             }
