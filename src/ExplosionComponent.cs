@@ -92,7 +92,7 @@ namespace telronix
             if (state > AlphaBarrier)
             {
                 // For example, explode (0.6, alpha 1) at phase 0.8 gives 1 * (1 - 0.2/0.4) = 0.5.
-                Effect.Alpha = (float)(NaturalAlpha * (1.0f - (state - AlphaBarrier) / (1.0f - AlphaBarrier)));
+                Effect.Alpha = NaturalAlpha * (1.0f - (state - AlphaBarrier) / (1.0f - AlphaBarrier));
             }
             else
             {

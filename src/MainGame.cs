@@ -177,7 +177,7 @@ namespace telronix
             }
 
             // For example, 960 / 540 gives about 1.78.
-            float aspectRatio = (float)windowWidthTemp / (float)windowHeightTemp;
+            float aspectRatio = (float)windowWidthTemp / windowHeightTemp;
             CameraComponent ec = EngineState.Instance.Camera;
             ec.Perspective(CAMERA_FOV, aspectRatio, CAMERA_ZNEAR, CAMERA_ZFAR);
             ec.Position = new Vector3(0.0f, EYE_HEIGHT, 0.0f);
@@ -287,7 +287,7 @@ namespace telronix
             graphics.PreferMultiSampling = false;
             graphics.ApplyChanges();
 
-            float aspectRatio = (float)windowWidthTemp / (float)windowHeightTemp;
+            float aspectRatio = (float)windowWidthTemp / windowHeightTemp;
             camera.Perspective(CAMERA_FOV, aspectRatio, CAMERA_ZNEAR, CAMERA_ZFAR);
         }
 
@@ -311,7 +311,7 @@ namespace telronix
                 windowHeightTemp = windowHeight;
             }
 
-            float aspectRatio = (float)windowWidthTemp / (float)windowHeightTemp;
+            float aspectRatio = (float)windowWidthTemp / windowHeightTemp;
             camera.Perspective(CAMERA_FOV, aspectRatio, CAMERA_ZNEAR, CAMERA_ZFAR);
         }
 

@@ -141,7 +141,7 @@ namespace telronix
                 // 1.3 s. The caps are reached at 40 (MaxActive 10), about 32 (Velocity 19) and 50
                 // (pause 0.5 s).
                 MaxActive = (int)Math.Min(2 + VirusesWent * 0.2f, 10);
-                Velocity = 12 + (float)Math.Min(VirusesWent * 0.22f, 7);
+                Velocity = 12 + Math.Min(VirusesWent * 0.22f, 7);
                 MinPauseBetween = Math.Max(1.5f - VirusesWent * 0.02f, 0.5f);
             }
         }

@@ -51,7 +51,7 @@ namespace telronix.Screens
         {
             if (content == null)
             {
-                content = new ContentManager(((Game) ScreenManager.Game).Services, "Content");
+                content = new ContentManager(ScreenManager.Game.Services, "Content");
             }
 
             backgroundTexture = content.Load<Texture2D>("sprites\\darkbg");
@@ -63,9 +63,7 @@ namespace telronix.Screens
             // world matrices.
             HandModel.CopyAbsoluteBoneTransformsTo(ModelTransforms);
 
-            Quaternion rotation = new Quaternion();
-
-            rotation = Quaternion.CreateFromAxisAngle(new Vector3(0, 1, 0), -MathUtility.Pi);
+            Quaternion rotation = Quaternion.CreateFromAxisAngle(new Vector3(0, 1, 0), -MathUtility.Pi);
             rotation *= Quaternion.CreateFromAxisAngle(new Vector3(1, 0, 0), -MathUtility.DegreeToRadian * 15);
 
             // Translate, scale, then turn 180° about Y and tilt 15° about X. WorldOrig keeps this
@@ -103,9 +101,9 @@ namespace telronix.Screens
             // that angle.
             float rot = (float)Math.Sin(time * 2) * 0.05f;
 
-            Quaternion rotation = Quaternion.CreateFromAxisAngle(new Vector3(1, 0, 0), (float)(rot));
+            Quaternion rotation = Quaternion.CreateFromAxisAngle(new Vector3(1, 0, 0), rot);
             Quaternion rotationF = Quaternion.CreateFromAxisAngle(new Vector3(1, 0, 0), 
-                (float)(rot *0.15f));
+                rot *0.15f);
 
             ModelWorld = WorldOrig * Matrix.CreateFromQuaternion(rotation);
             ForeArmWorld = WorldOrig * Matrix.CreateFromQuaternion(rotationF);
@@ -262,14 +260,14 @@ namespace telronix.Screens
                 ScreenManager.SpriteScale);
             // Layout is authored at 1920 wide and scaled by SpriteScale.
             spriteBatch.Draw(backgroundTexture, new Rectangle(0, 0, 1920, (int)ScreenManager.FullSize.Y),
-                new Color((byte)255, (byte)255, (byte)255, fade));
+                new Color(255, 255, 255, fade));
 
             string header = "Vyberte si";
 
             Vector2 size = fontNarrow.MeasureString(header);
             Vector2 pos = new Vector2((1920 - size.X) * 0.5f, 200);
 
-            spriteBatch.DrawString(fontNarrow, header, pos, new Color((byte)255, (byte)255, (byte)255, fade),
+            spriteBatch.DrawString(fontNarrow, header, pos, new Color(255, 255, 255, fade),
                     0, Vector2.Zero, 1f, SpriteEffects.None, 1);
 
             header = "Ľavák";
@@ -277,7 +275,7 @@ namespace telronix.Screens
             pos = new Vector2(760, 785);
 
             spriteBatch.DrawString(fontMedium, header, pos, 
-                new Color((byte)255, (byte)0, (byte)0, RightHand? (byte)(fade / 2):fade));
+                new Color(255, 0, 0, RightHand? (byte)(fade / 2):fade));
 
             header = "Pravák";
 
@@ -288,7 +286,7 @@ namespace telronix.Screens
             pos = new Vector2(1160, 785);
 
             spriteBatch.DrawString(fontMedium, header, pos,
-                new Color((byte)255, (byte)0, (byte)0, RightHand ? fade : (byte)(fade / 2)),
+                new Color(255, 0, 0, RightHand ? fade : (byte)(fade / 2)),
                     0, size, 1f, SpriteEffects.None, 1);
 
             spriteBatch.End();

@@ -133,7 +133,7 @@ namespace telronix.Screens {
             int tillCount = list.Count;
 
             float x = pos.X + 750f;
-            float yy = pos.X - 15f;
+            float rankX = pos.X - 15f;
 
             value = "SOLVEREN ";
             spriteBatch.DrawString(medium, value, pos, new Color(0, 107, 110, fades), 0.0f, Vector2.Zero, 0.75f, SpriteEffects.None, 1f);
@@ -151,7 +151,7 @@ namespace telronix.Screens {
             value = "1.";
             size = narrow.MeasureString(value);
             size.Y = 0;
-            spriteBatch.DrawString(narrow, value, new Vector2(yy, pos.Y), text, 0f, size, 0.75f, SpriteEffects.None, 1f);
+            spriteBatch.DrawString(narrow, value, new Vector2(rankX, pos.Y), text, 0f, size, 0.75f, SpriteEffects.None, 1f);
 
             for (int i = 1; i <= tillCount; i++) {
                 var score = list[i - 1];
@@ -167,7 +167,7 @@ namespace telronix.Screens {
                 value = (i + 1) + ".";
                 size = narrow.MeasureString(value);
                 size.Y = 0;
-                spriteBatch.DrawString(narrow, value, new Vector2(yy, ny), text, 0f, size, 0.75f, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(narrow, value, new Vector2(rankX, ny), text, 0f, size, 0.75f, SpriteEffects.None, 1f);
             }
 
             spriteBatch.End();

@@ -163,10 +163,9 @@ namespace telronix.Screens {
                 float normalized = NormalizedTransitionPosition;
                 
                 
-                float nn = normalized;
                 // Squaring makes the slide fast at first and slow at the end; normalized 0.5 gives
                 // t = 0.25.
-                float t = (float)Math.Pow(nn, 2);
+                float t = (float)Math.Pow(normalized, 2);
 
                
 

@@ -164,15 +164,15 @@ namespace telronix.Screens
             int vidWidth = this.videoPlayer.VideoWidth;
             int vidHeight = this.videoPlayer.VideoHeight;
 
-            float vpRatio = (float)width / (float)height;
-            float vidRatio = (float)vidWidth / (float)vidHeight;
+            float vpRatio = (float)width / height;
+            float vidRatio = (float)vidWidth / vidHeight;
             // If the viewport is narrower than the video, full width is used and the height is
             // reduced. For example, an 800x600 viewport (1.33) with a 1280x720 video (1.78) gives
             // a height of 800/1280*720 = 450, placed at y=75.
             if (vpRatio < vidRatio)
-                height = (int)(((float)width / (float)vidWidth) * vidHeight);
+                height = (int)(((float)width / vidWidth) * vidHeight);
             else
-                width = (int)(((float)height / (float)vidHeight) * vidWidth);
+                width = (int)(((float)height / vidHeight) * vidWidth);
 
             Rectangle r = new Rectangle((viewport.Width - width) / 2,
                               (viewport.Height - height) / 2,
