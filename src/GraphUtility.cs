@@ -124,7 +124,7 @@ namespace telronix
             pointList = new VertexPositionColor[points];
             int vi = 0;
             // Edge length of the grid cube: 10 * 0.5 = 5 units.
-            float s = 10*blocksize;
+            float s = pointsa*blocksize;
             for (int x=0; x < pointsa; x++)
                 for (int y = 0; y < pointsa; y++)
                 {
