@@ -9,7 +9,7 @@ namespace telronix
     /// </summary>
     class GraphUtility : Microsoft.Xna.Framework.DrawableGameComponent, IGamePart
     {
-        const int pointsa = 10;
+        const int gridPoints = 10;
         const int points = 600;
         Texture2D blankTexture;
         SpriteBatch spriteBatch;
@@ -115,8 +115,8 @@ namespace telronix
             basicEffect.VertexColorEnabled = true;
         }
         /// <summary>
-        /// Builds 10 x 10 grid positions with 6 vertices each, so pointsa * pointsa * 6 must equal
-        /// points (600).
+        /// Builds 10 x 10 grid positions with 6 vertices each, so gridPoints * gridPoints * 6 must
+        /// equal points (600).
         /// </summary>
         void InitializePointList()
         {
@@ -124,9 +124,9 @@ namespace telronix
             pointList = new VertexPositionColor[points];
             int vi = 0;
             // Edge length of the grid cube: 10 * 0.5 = 5 units.
-            float s = pointsa*blocksize;
-            for (int x=0; x < pointsa; x++)
-                for (int y = 0; y < pointsa; y++)
+            float s = gridPoints*blocksize;
+            for (int x=0; x < gridPoints; x++)
+                for (int y = 0; y < gridPoints; y++)
                 {
                     for ( int i=0; i < 6 ; i++ )
                     {

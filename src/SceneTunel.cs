@@ -329,12 +329,12 @@ namespace telronix
                         turbineSound.Play();
 
                     // Goes from 0 to 1 over 4.5 s after the turbine starts.
-                    float iStateMult = MathHelper.Clamp((float)((elapsedTime - turbineStart) / STARTING_TURBINE), 0, 1);
+                    float turbineStateMult = MathHelper.Clamp((float)((elapsedTime - turbineStart) / STARTING_TURBINE), 0, 1);
                     // меняем pitch звука в зависимости от состояния
-                    cue.SetVariable("PitchLevel", MathHelper.Clamp(iStateMult * 100, 0, 100));
+                    cue.SetVariable("PitchLevel", MathHelper.Clamp(turbineStateMult * 100, 0, 100));
 
                     // turbine
-                    Quaternion q = Quaternion.CreateFromAxisAngle(Vector3.Backward, elapsedTimeF * TurbineSpeed * (float)Math.Pow(iStateMult, 3));
+                    Quaternion q = Quaternion.CreateFromAxisAngle(Vector3.Backward, elapsedTimeF * TurbineSpeed * (float)Math.Pow(turbineStateMult, 3));
                     TunelTransforms[turbine.ParentBone.Index] *= turbineToPivot * Matrix.CreateFromQuaternion(q) * turbineBack;
                 }
                 float jetStart = START_JET + engineState.StartHoldup;

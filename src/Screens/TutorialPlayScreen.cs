@@ -64,14 +64,13 @@ namespace telronix.Screens {
             var cue = sfxBell.GetCue();
             if (!cue.IsPrepared) {
                 sfxBell.Play();
-                var aux = sfxBell.GetCue();
-                aux.SetVariable("PitchLevel", pitch);
-                aux.SetVariable("VolumeLevel", vol);
+                var playing = sfxBell.GetCue();
+                playing.SetVariable("PitchLevel", pitch);
+                playing.SetVariable("VolumeLevel", vol);
                 return;
             } else {
-                var aux = sfxBell.GetCue();
-                aux.SetVariable("PitchLevel", pitch);
-                aux.SetVariable("VolumeLevel", vol);
+                cue.SetVariable("PitchLevel", pitch);
+                cue.SetVariable("VolumeLevel", vol);
                 sfxBell.Play();
             }
         }

@@ -204,26 +204,26 @@ namespace telronix.Screens
             scale = 0.7f;
             // Line height follows the reduced scale plus 6 units of gap.
             int spacing = (int)(scale * spriteFont.LineSpacing + 6);
-            int yy = 500;
+            int lineY = 500;
             color = new Color(250, 250, 200, fade);
 
             text = "Na ovládači \"wiimote\", ktorý držíte v rukách, si všimnite dve tlačidlá:";
-            pos = new Vector2((1920f - spriteFont.MeasureString(text).X * scale) / 2f, yy);
+            pos = new Vector2((1920f - spriteFont.MeasureString(text).X * scale) / 2f, lineY);
             UpdatePosByTransition(ref pos, true, true, -1, 1, fromSideInterpo);
             spriteBatch.DrawString(spriteFont, text, pos, color, 0, Vector2.Zero, scale, SpriteEffects.None, 1);
-            yy += spacing;
+            lineY += spacing;
 
             text = "Okrúhlym tlačidlom A na čelnej strane ovládača potvrdzujete svoju voľbu v ponukách.";
-            pos = new Vector2((1920f - spriteFont.MeasureString(text).X * scale) / 2f, yy);
+            pos = new Vector2((1920f - spriteFont.MeasureString(text).X * scale) / 2f, lineY);
             UpdatePosByTransition(ref pos, true, true, -1, 1, fromSideInterpo);
             spriteBatch.DrawString(spriteFont, text, pos, color, 0, Vector2.Zero, scale, SpriteEffects.None, 1);
-            yy += spacing;
+            lineY += spacing;
 
             text = "Prepínacím tlačidlom B v hornej časti zadnej strany ovládača sa vo výberoch vraciate o krok späť.";
-            pos = new Vector2((1920f - spriteFont.MeasureString(text).X * scale) / 2f, yy);
+            pos = new Vector2((1920f - spriteFont.MeasureString(text).X * scale) / 2f, lineY);
             UpdatePosByTransition(ref pos, true, true, -1, 1, fromSideInterpo);
             spriteBatch.DrawString(spriteFont, text, pos, color, 0, Vector2.Zero, scale, SpriteEffects.None, 1);
-            yy += spacing;
+            lineY += spacing;
 
 
             // Pulses the prompt scale between 0.775 and 0.825 about once a second (sin at 6
